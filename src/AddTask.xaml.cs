@@ -337,7 +337,7 @@ namespace ObsaTra
                     location = item.SourcePath.Replace(SourceFile, "");
                 }
 
-                item.SrNo = FileList.Count + 1;
+                item.SrNo = FileList.IndexOf(item) + 1;
                 item.TargetFile = TargetFile;
                 item.TargetPath = TargetPath;
                 item.ImgTarget = file_type;

@@ -1634,6 +1634,10 @@ namespace ObsaTra
         private void BtnFilterFileTiny_Click(object sender, RoutedEventArgs e)
         {
             stopProcess = false;
+            // The full set of files is that of the tasks, and the filter offers its extensions.
+            FilesHolder.Clear();
+            FilesHolder.AddRange(ConversionTasks.SelectMany(T => T.SourceFiles));
+            FileExtensions = FilesHolder.GroupBy(F => Path.GetExtension(F.SourceFile)).Select(G => new FileFilterList(true, G.Key, G.Count())).ToList();
             if (FileFilterApplied)
             {
                 // Each filter starts again from the full list in FilesHolder, so a new filter

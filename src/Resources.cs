@@ -295,7 +295,8 @@ namespace ObsaTra
                     }
                     else
                     {
-                        lblUpdateStatus.Text = resp.LicenseInfo.Remarks;
+                        // A failed request comes back without LicenseInfo; its title says why.
+                        lblUpdateStatus.Text = resp.LicenseInfo?.Remarks ?? resp.title;
                         this.Title = "No Update Available";
                     }
                 }
