@@ -79,6 +79,7 @@ namespace ObsaTra
             }
             else
             {
+                cmbFileApps.SelectedIndex = MainWindow.selectedTask.AppIndex;
                 lstSourceFilters = MainWindow.SourceFilterList.Where(F => F.AppEngine.Equals(MainWindow.selectedTask.AppEngine)).ToList();
                 cmbFileFormats.ItemsSource = lstSourceFilters;
                 cmbFileFormats.DisplayMemberPath = "FileFilterView";
@@ -118,7 +119,6 @@ namespace ObsaTra
                 FileView.Refresh();
                 lblFileListCount.Content = "Total Files : " + FileList.Count();
 
-                cmbFileApps.SelectedIndex = MainWindow.selectedTask.AppIndex;
                 cmbFileApps.IsEnabled = false;
 
                 // Full snapshot for the filter to work from.
