@@ -11,7 +11,8 @@ namespace ObsaTra.Tests
 {
     /// <summary>
     /// Requests through LicenseClient as the program sends them, answered by the web API
-    /// stand-in on a loopback port; the stand-in knows one revision more than the program's.
+    /// stand-in on a loopback port; the stand-in knows one revision more than the program's and
+    /// has a notice.
     /// </summary>
     public class LicenseClientTests : IDisposable
     {
@@ -21,7 +22,7 @@ namespace ObsaTra.Tests
         public LicenseClientTests()
         {
             int port = FreePort();
-            server = new ApiServer(port, AppsVariables.App_Revision + 1);
+            server = new ApiServer(port, AppsVariables.App_Revision + 1, "Spring offer");
             server.Start();
             // As the ApiServer setting holds it.
             address = "http://localhost:" + port + "/app/";
@@ -75,6 +76,9 @@ namespace ObsaTra.Tests
             Assert.DoesNotContain("Error", resp.title);
             Assert.False(resp.LicenseInfo.Registered);
             Assert.False(string.IsNullOrEmpty(resp.LicenseInfo.Remarks));
+            // What the Alerts menu shows.
+            Assert.Contains((AppsVariables.App_Revision + 1).ToString(), resp.LicenseInfo.UpdateMsg);
+            Assert.Equal("Spring offer", resp.LicenseInfo.CustomMsg);
         }
 
         [Fact]

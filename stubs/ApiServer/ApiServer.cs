@@ -3,11 +3,12 @@
 // with { data, title, msg, LicenseInfo }. As a licence server stand-in it registers no licence:
 // verify and register always refuse. Accounts made by signup live in memory until it stops.
 //
-//   ApiServer PORT [REVISION]
+//   ApiServer PORT [REVISION [NOTICE]]
 //
 // listens on http://localhost:PORT/; point the program's ApiServer and ApiFallServer settings
 // at http://localhost:PORT/app/. Given REVISION, checkupdate offers that revision to a program
-// whose revision is lower.
+// whose revision is lower, and verify's refusal tells of it as UpdateMsg. Given NOTICE, verify's
+// refusal carries it as CustomMsg. Either puts the item in the program's Alerts menu.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -24,19 +25,21 @@ namespace ApiStandIn
     {
         private readonly HttpListener listener = new HttpListener();
         private readonly int revision;
+        private readonly string notice;
         // Email → name and password of each account made by signup.
         private readonly ConcurrentDictionary<string, Tuple<string, string>> accounts = new ConcurrentDictionary<string, Tuple<string, string>>();
 
-        public ApiServer(int port, int revision)
+        public ApiServer(int port, int revision, string notice = null)
         {
             listener.Prefixes.Add("http://localhost:" + port + "/");
             this.revision = revision;
+            this.notice = notice;
         }
 
         public static void Main(string[] args)
         {
             int port = int.Parse(args[0]);
-            ApiServer server = new ApiServer(port, args.Length > 1 ? int.Parse(args[1]) : 0);
+            ApiServer server = new ApiServer(port, args.Length > 1 ? int.Parse(args[1]) : 0, args.Length > 2 ? args[2] : null);
             server.Start();
             Console.WriteLine("API stand-in listening on http://localhost:" + port + "/app/");
             Thread.Sleep(Timeout.Infinite);
@@ -105,7 +108,16 @@ namespace ApiStandIn
             switch (name)
             {
                 case "verify":
-                    return Answer(null, "NOT REGISTERED", "This licence server stand-in registers no licence.", Refused());
+                    JObject licenseInfo = Refused();
+                    if (revision > ((int?)request["AppRelease"] ?? 0))
+                    {
+                        licenseInfo["UpdateMsg"] = UpdateMessage();
+                    }
+                    if (notice != null)
+                    {
+                        licenseInfo["CustomMsg"] = notice;
+                    }
+                    return Answer(null, "NOT REGISTERED", "This licence server stand-in registers no licence.", licenseInfo);
                 case "register":
                     return Answer(null, "FAILED", "The licence key was refused: this licence server stand-in registers no licence.", Refused());
                 case "signup":
@@ -129,7 +141,7 @@ namespace ApiStandIn
                 case "checkupdate":
                     if (revision > ((int?)request["AppRevision"] ?? 0))
                     {
-                        string update = "Revision " + revision + " is available.";
+                        string update = UpdateMessage();
                         return Answer(null, "SUCCESS", update, new JObject { ["ProdId"] = revision, ["Remarks"] = update });
                     }
                     string current = "You have the latest build.";
@@ -141,6 +153,11 @@ namespace ApiStandIn
                 default:
                     return null;
             }
+        }
+
+        private string UpdateMessage()
+        {
+            return "Revision " + revision + " is available.";
         }
 
         private static JObject Refused()
