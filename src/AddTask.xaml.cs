@@ -104,7 +104,8 @@ namespace ObsaTra
                 else
                 {
                     optDefault.IsChecked = true;
-                    txtDestinationFolder.Text = MainWindow.selectedTask.DestinationFolder;
+                    // The stored folder ends with the separator that saving appends again.
+                    txtDestinationFolder.Text = MainWindow.selectedTask.DestinationFolder.TrimEnd('\\');
                 }
 
                 txtTaskId.Text = MainWindow.selectedTask.TaskId;
@@ -216,6 +217,7 @@ namespace ObsaTra
                 if (YesNo == false) return;
 
                 AddFilesToTask();
+                if (FileList.Count == 0) return;
             }
 
             // Without a target format nothing is saved.
@@ -422,6 +424,8 @@ namespace ObsaTra
                 SourcePath = item;
                 TargetFile = prefix_txt + Path.GetFileNameWithoutExtension(item) + suffix_txt + TargetFilter.FileFilterMain;
                 TargetPath = target_folder + TargetFile;
+                // Native mode builds the target beside the source, as saving does.
+                if (native) TargetPath = item.Replace(SourceFile, TargetFile);
 
                 // Paths already in this task are skipped; the match is ordinal and case-sensitive.
                 // A file already queued elsewhere with the same source and target is still added,
@@ -607,7 +611,8 @@ namespace ObsaTra
                 {
                     FileList.Remove(item);
                 }
-                FileView.Refresh();
+                // FileView is unset until the first file is added.
+                FileView?.Refresh();
                 if (FileList.Count == 0)
                 {
                     cmbFileApps.IsEnabled = true;

@@ -468,6 +468,8 @@ namespace ObsaTra
 
             if (result)
             {
+                // Already answered, so the closing handler does not ask again.
+                Closing -= Window_Closing;
                 Application.Current.Shutdown();  // shut down the application
             }
         }
@@ -614,6 +616,7 @@ namespace ObsaTra
             HideProgressBar();
             grpFiles.IsEnabled = true;
             btnStop.IsEnabled = false;
+            timer.Stop();
             Stop_Watch.Stop();
             IsProcessing = false;
         }
@@ -801,7 +804,6 @@ namespace ObsaTra
                                 xlBook.Close(false, missing, missing);
                                 xlBook = null;
                                 statusTask = "Success.";
-                                if (xlBook != null) { xlBook.Close(false, missing, missing); xlBook = null; }
                             }
                             catch (Exception ex)
                             {
@@ -812,10 +814,14 @@ namespace ObsaTra
                                 if (er.Contains("The RPC server is unavailable"))
                                 {
                                     xlApp = new Excel.ApplicationClass();
+                                    // The workbook went with the old instance, so it is not closed.
+                                    xlBook = null;
                                     er = "Excel not available at the time of conversion.";
                                 }
                                 statusTask = "Failed : " + er;
                             }
+                            // A workbook that opened but failed to save is closed before the next file.
+                            if (xlBook != null) { xlBook.Close(false, missing, missing); xlBook = null; }
                             await UpdateStatus(ea, file, statusTask, "Task Completed.");
                         }
                     }
@@ -880,7 +886,6 @@ namespace ObsaTra
                                 doc.Close(false, missing, missing);
                                 doc = null;
                                 statusTask = "Success.";
-                                if (doc != null) { doc.Close(ref missing, ref missing, ref missing); doc = null; }
                             }
                             catch (Exception ex)
                             {
@@ -891,10 +896,13 @@ namespace ObsaTra
                                     // instance replaces the one that stopped answering so later
                                     // files can be tried.
                                     app = new Word.ApplicationClass();
+                                    doc = null;
                                     er = "Word not available.";
                                 }
                                 statusTask = "Failed : " + er;
                             }
+                            // A document that opened but failed to save is closed before the next file.
+                            if (doc != null) { doc.Close(ref missing, ref missing, ref missing); doc = null; }
                             await UpdateStatus(ea, file, statusTask, "Task Completed.");
                         }
                     }
