@@ -51,13 +51,13 @@ namespace ObsaTra
                 this.Dispatcher.Invoke(() =>
                 {
                     AppsVariables.fallCount = 0;
-                    var MainWindow = new MainWindow();
-                    this.MainWindow = MainWindow;
-                    MainWindow.InitializeComponent();
-                    MainWindow.Title = "All Files Converter";
+                    var mainWindow = new MainWindow();
+                    this.MainWindow = mainWindow;
+                    mainWindow.InitializeComponent();
+                    mainWindow.Title = "All Files Converter";
                     // The main window is shown before the splash closes, so a window always stays
                     // open under the default shutdown mode.
-                    MainWindow.Show();
+                    mainWindow.Show();
                     if (string.IsNullOrEmpty(ObsaTra.Properties.Settings.Default.ApiServer)) { ObsaTra.Properties.Settings.Default.ApiServer = AppsVariables.ApiMainServer; }
                     splashScreen.Close();
                 });
