@@ -501,17 +501,17 @@ namespace ObsaTra
                 RibbonWinWFEE.SelectedIndex = 0;
             }
         }
-        private void AddAccount_Executed(object sender, ExecutedRoutedEventArgs e)
+        private void AddTask_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             if (IsProcessing) return;
-            //Add Accounts dialog calling...here
-            btnAddAccount.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
+            //Add Task dialog calling...here
+            btnAddTask.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
         }
-        private void EditAccount_Executed(object sender, ExecutedRoutedEventArgs e)
+        private void EditTask_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             if (IsProcessing) return;
-            //Edit Accounts dialog calling...here
-            btnEditAccount.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
+            //Edit Task dialog calling...here
+            btnEditTask.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
         }
         #region PROGRESS_STATUS
         private void HideProgressBar()
@@ -632,7 +632,7 @@ namespace ObsaTra
                 btnPauseResume.Label = "Pause";
                 btnStart.IsEnabled = false;
                 mnuStart.IsEnabled = false;
-                mnuAddFiles.IsEnabled = false;
+                mnuAddTask.IsEnabled = false;
                 mainTopMenu.IsEnabled = false;
                 rbnSettings.IsEnabled = false;
             }));
@@ -648,7 +648,7 @@ namespace ObsaTra
                 btnPauseResume.IsEnabled = false;
                 btnPauseResume.BorderBrush = null;
                 btnPauseResume.Background  = null;
-                mnuAddFiles.IsEnabled = true;
+                mnuAddTask.IsEnabled = true;
                 btnStart.IsEnabled = true;
                 mnuStart.IsEnabled = true;
                 mainTopMenu.IsEnabled = true;
@@ -1184,7 +1184,7 @@ namespace ObsaTra
                 if (Models.Fun.Alert("Add Tasks ...", "Please add conversion tasks first and start converting..." + Environment.NewLine +
                     "Do you want to add Task ?", "YES").ShowDialog().Value)
                 {
-                    btnAddAccount.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
+                    btnAddTask.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
                 }
                 return;
             }
@@ -1201,7 +1201,7 @@ namespace ObsaTra
                 ea.SourceFiles.AddRange(FileList);
                 ea.FileCount = FileList.Count.ToString();
 
-                lstAccounts.ItemsSource = ConversionTasks;
+                lstTasks.ItemsSource = ConversionTasks;
                 TaskView = CollectionViewSource.GetDefaultView(ConversionTasks);
                 TaskView.Refresh();
 
@@ -1419,7 +1419,7 @@ namespace ObsaTra
         #endregion
         #endregion
         #region ADD_EDIT_DELETE_TASKS
-        private void btnAddAccount_Click(object sender, RoutedEventArgs e)
+        private void btnAddTask_Click(object sender, RoutedEventArgs e)
         {
             // The first task is free; every further task needs a registered app.
             if (ConversionTasks.Count > 0 && !AuthenticateApp("To add more tasks register app."))
@@ -1440,7 +1440,7 @@ namespace ObsaTra
             // Lists are rebound only when the dialog returned true and at least one task exists.
             if (result == true && ConversionTasks.Count > 0)
             {
-                lstAccounts.ItemsSource = ConversionTasks;
+                lstTasks.ItemsSource = ConversionTasks;
                 TaskView = CollectionViewSource.GetDefaultView(ConversionTasks);
                 TaskView.Refresh();
 
@@ -1448,28 +1448,28 @@ namespace ObsaTra
                 FileView = CollectionViewSource.GetDefaultView(FileList);
                 FileView.Refresh();
 
-                lblConnectedMails.Text = ConversionTasks.Count.ToString();
+                lblTaskCount.Text = ConversionTasks.Count.ToString();
                 // The bottom counter shows the number of tasks here.
                 lblTotalFiles.Content = ConversionTasks.Count.ToString();
                 lblFileListCount.Text = FileList.Count().ToString();
-                btnClearAccountsMenu.IsEnabled = true;
-                mnuClearFiles.IsEnabled = true;
-                btnEditAccount.IsEnabled = true;
-                mnuEditAccount.IsEnabled = true;
+                btnClearTasksMenu.IsEnabled = true;
+                mnuClearTasks.IsEnabled = true;
+                btnEditTask.IsEnabled = true;
+                mnuEditTask.IsEnabled = true;
             }
         }
-        private void btnEditAccount_Click(object sender, RoutedEventArgs e)
+        private void btnEditTask_Click(object sender, RoutedEventArgs e)
         {
-            EditSelectedAccounts();
+            EditSelectedTask();
         }
-        private void EditSelectedAccounts()
+        private void EditSelectedTask()
         {
-            if (ConversionTasks.Count.Equals(0) || lstAccounts.SelectedItems.Count == 0)
+            if (ConversionTasks.Count.Equals(0) || lstTasks.SelectedItems.Count == 0)
             {
                 return;
             }
             // Only the first selected task is edited, even with several selected.
-            selectedTask = lstAccounts.SelectedItems[0] as ConversionTask;
+            selectedTask = lstTasks.SelectedItems[0] as ConversionTask;
             if (selectedTask == null) { return; }
 
             EditTask = true;
@@ -1484,7 +1484,7 @@ namespace ObsaTra
 
             if (result == true && ConversionTasks.Count > 0)
             {
-                lstAccounts.ItemsSource = ConversionTasks;
+                lstTasks.ItemsSource = ConversionTasks;
                 TaskView = CollectionViewSource.GetDefaultView(ConversionTasks);
                 TaskView.Refresh();
 
@@ -1492,25 +1492,25 @@ namespace ObsaTra
                 FileView = CollectionViewSource.GetDefaultView(FileList);
                 FileView.Refresh();
 
-                lblConnectedMails.Text = ConversionTasks.Count.ToString();
+                lblTaskCount.Text = ConversionTasks.Count.ToString();
                 lblFileListCount.Text = FileList.Count().ToString();
-                btnClearAccountsMenu.IsEnabled = true;
-                mnuClearFiles.IsEnabled = true;
+                btnClearTasksMenu.IsEnabled = true;
+                mnuClearTasks.IsEnabled = true;
             }
         }
         private void btnClearSelected_Click(object sender, RoutedEventArgs e)
         {
-            DeleteSelectedAccounts();
+            DeleteSelectedTask();
         }
-        private void DeleteSelectedAccounts()
+        private void DeleteSelectedTask()
         {
             if (IsProcessing) { return; }
-            if (ConversionTasks.Count.Equals(0) || lstAccounts.SelectedItems.Count == 0)
+            if (ConversionTasks.Count.Equals(0) || lstTasks.SelectedItems.Count == 0)
             {
                 return;
             }
             // Only the first selected task is removed, even with several selected.
-            selectedTask = lstAccounts.SelectedItems[0] as ConversionTask;
+            selectedTask = lstTasks.SelectedItems[0] as ConversionTask;
             if (selectedTask == null) { return; }
             bool result = Models.Fun.Alert("Remove Selected Task...", "Do you want to delete selected task.", "YES", "user-del.png").ShowDialog() == true;
             if (result)
@@ -1522,10 +1522,10 @@ namespace ObsaTra
 
                 if (ConversionTasks.Count.Equals(0))
                 {
-                    mnuClearFiles.IsEnabled = false;
-                    btnClearAccountsMenu.IsEnabled = false;
-                    btnEditAccount.IsEnabled = false;
-                    mnuEditAccount.IsEnabled = false;
+                    mnuClearTasks.IsEnabled = false;
+                    btnClearTasksMenu.IsEnabled = false;
+                    btnEditTask.IsEnabled = false;
+                    mnuEditTask.IsEnabled = false;
                     // With no tasks left, the file list is emptied as well.
                     FileList.Clear();
                     lstFileList.ItemsSource = FileList;
@@ -1542,15 +1542,15 @@ namespace ObsaTra
                     FileView.Refresh();
                 }
             
-                lblConnectedMails.Text = ConversionTasks.Count.ToString();
+                lblTaskCount.Text = ConversionTasks.Count.ToString();
                 lblTotalFiles.Content = ConversionTasks.Count;
             }
         }
         private void btnClearAll_Click(object sender, RoutedEventArgs e)
         {
-            DeleteAllAccounts();
+            DeleteAllTasks();
         }
-        private void DeleteAllAccounts()
+        private void DeleteAllTasks()
         {
             bool result = Models.Fun.Alert("Clear Task List...", "Do you want to delete all listed tasks.", "YES", "user-del.png").ShowDialog() == true;
             if (result)
@@ -1558,11 +1558,11 @@ namespace ObsaTra
                 ConversionTasks.Clear();
                 TaskView = CollectionViewSource.GetDefaultView(ConversionTasks);
                 TaskView.Refresh();
-                mnuClearFiles.IsEnabled = false;
-                btnClearAccountsMenu.IsEnabled = false;
-                btnEditAccount.IsEnabled = false;
-                mnuEditAccount.IsEnabled = false;
-                lblConnectedMails.Text = ConversionTasks.Count.ToString();
+                mnuClearTasks.IsEnabled = false;
+                btnClearTasksMenu.IsEnabled = false;
+                btnEditTask.IsEnabled = false;
+                mnuEditTask.IsEnabled = false;
+                lblTaskCount.Text = ConversionTasks.Count.ToString();
                 lblTotalFiles.Content = ConversionTasks.Count;
 
                 FileList.Clear();
@@ -1622,20 +1622,20 @@ namespace ObsaTra
             if (string.IsNullOrEmpty(TxtSaveFile.Text) || !Directory.Exists(AutoSaveDir)) { return; }
             Process.Start(AutoSaveDir);
         }
-        private void lstAccounts_KeyDown(object sender, KeyEventArgs e)
+        private void lstTasks_KeyDown(object sender, KeyEventArgs e)
         {
             if (IsProcessing) { return; }
             if (e.Key == Key.Delete)
             {
                 // With every task selected the whole list is cleared; otherwise only the first
                 // selected task is removed.
-                if (lstAccounts.SelectedItems.Count == lstAccounts.Items.Count)
+                if (lstTasks.SelectedItems.Count == lstTasks.Items.Count)
                 {
-                    DeleteAllAccounts();
+                    DeleteAllTasks();
                 }
                 else
                 {
-                    DeleteSelectedAccounts();
+                    DeleteSelectedTask();
                 }
             }
         }
@@ -1721,9 +1721,9 @@ namespace ObsaTra
                 headerClicked.Column.HeaderTemplate = Resources["HeaderTemplateArrowDown"] as DataTemplate;
             }
         }
-        private void lstAccounts_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        private void lstTasks_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            EditSelectedAccounts();
+            EditSelectedTask();
         }
 
         private void btnOpenTargetFolder_Click(object sender, RoutedEventArgs e)
