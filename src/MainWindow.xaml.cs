@@ -656,7 +656,7 @@ namespace ObsaTra
                 mainTopMenu.IsEnabled = true;
             }));
         }
-        private async Task PowerpointFileConverter(ConversionTask ea, PauseOrCancelToken ct)
+        private async Task PowerpointFileConverter(ConversionTask task, PauseOrCancelToken ct)
         {
             await Task.Run(async () =>
             {
@@ -669,7 +669,7 @@ namespace ObsaTra
                 try
                 {
                     object missing = System.Reflection.Missing.Value;
-                    foreach (var fileList in ea.SourceFiles)
+                    foreach (var fileList in task.SourceFiles)
                     {
                         if (stopProcess) break;
                         // Pause is awaited before the cancel check, so a loop held by a pause
@@ -688,7 +688,7 @@ namespace ObsaTra
                             statusTask = "Converting...";
                             // ctr is used and then incremented; for the second existing file of
                             // five this reads "Converting...2 / 5".
-                            await UpdateStatus(ea, fileList, statusTask, statusTask + ctr++ + " / " + ea.SourceFiles.Count);
+                            await UpdateStatus(task, fileList, statusTask, statusTask + ctr++ + " / " + task.SourceFiles.Count);
                             try
                             {
                                 // Opened not read-only, not as untitled and with no window.
@@ -727,13 +727,13 @@ namespace ObsaTra
                             // pile up in the one PowerPoint instance.
                             if (pptPresentation != null) { pptPresentation.Close(); pptPresentation = null; }
 
-                            await UpdateStatus(ea, fileList, statusTask, "Task Completed.");
+                            await UpdateStatus(task, fileList, statusTask, "Task Completed.");
                         }
                     }
                 }
                 catch (Exception e)
                 {
-                    await UpdateStatus(ea, null, "", "Error: " + e.Message.ToString());
+                    await UpdateStatus(task, null, "", "Error: " + e.Message.ToString());
                 }
                 finally
                 {
@@ -756,7 +756,7 @@ namespace ObsaTra
 
             });
         }
-        private async Task ExcelFileConverter(ConversionTask ea, PauseOrCancelToken ct)
+        private async Task ExcelFileConverter(ConversionTask task, PauseOrCancelToken ct)
         {
             await Task.Run(async () =>
             {
@@ -769,7 +769,7 @@ namespace ObsaTra
                 string pass = "";
                 try
                 {
-                    foreach (var file in ea.SourceFiles)
+                    foreach (var file in task.SourceFiles)
                     {
                         if (stopProcess) break;
                         await ct.PauseIfRequested();
@@ -778,7 +778,7 @@ namespace ObsaTra
                         if (File.Exists(file.SourcePath))
                         {
                             statusTask = "Converting...";
-                            await UpdateStatus(ea, file, statusTask, statusTask + ctr++ + " / " + ea.SourceFiles.Count);
+                            await UpdateStatus(task, file, statusTask, statusTask + ctr++ + " / " + task.SourceFiles.Count);
                             var missing = System.Reflection.Missing.Value;
                             try
                             {
@@ -822,7 +822,7 @@ namespace ObsaTra
                             }
                             // A workbook that opened but failed to save is closed before the next file.
                             if (xlBook != null) { xlBook.Close(false, missing, missing); xlBook = null; }
-                            await UpdateStatus(ea, file, statusTask, "Task Completed.");
+                            await UpdateStatus(task, file, statusTask, "Task Completed.");
                         }
                     }
                     
@@ -830,7 +830,7 @@ namespace ObsaTra
                 catch (Exception e)
                 {
                     xlApp.DisplayAlerts = true;
-                    await UpdateStatus(ea, null, "", "Error: " + e.Message.ToString());
+                    await UpdateStatus(task, null, "", "Error: " + e.Message.ToString());
                 }
                 finally
                 {
@@ -852,7 +852,7 @@ namespace ObsaTra
             });
 
         }
-        private async Task WordFileConverter(ConversionTask ea, PauseOrCancelToken ct)
+        private async Task WordFileConverter(ConversionTask task, PauseOrCancelToken ct)
         {
             await Task.Run(async () =>
             {
@@ -864,7 +864,7 @@ namespace ObsaTra
                 try
                 {
                     int ctr = 1; 
-                    foreach (var file in ea.SourceFiles)
+                    foreach (var file in task.SourceFiles)
                     {
                         if (stopProcess) break;
                         await ct.PauseIfRequested();
@@ -873,7 +873,7 @@ namespace ObsaTra
                         if (File.Exists(file.SourcePath))
                         {
                             statusTask = "Converting...";
-                            await UpdateStatus(ea, file, statusTask, statusTask + ctr++ + " / " + ea.SourceFiles.Count);
+                            await UpdateStatus(task, file, statusTask, statusTask + ctr++ + " / " + task.SourceFiles.Count);
                             try
                             {
                                 // Opened read-only, not added to recent files, invisible, with
@@ -903,13 +903,13 @@ namespace ObsaTra
                             }
                             // A document that opened but failed to save is closed before the next file.
                             if (doc != null) { doc.Close(ref missing, ref missing, ref missing); doc = null; }
-                            await UpdateStatus(ea, file, statusTask, "Task Completed.");
+                            await UpdateStatus(task, file, statusTask, "Task Completed.");
                         }
                     }
                 }
                 catch (Exception e)
                 {
-                    await UpdateStatus(ea, null, "", "Error: " + e.Message.ToString());
+                    await UpdateStatus(task, null, "", "Error: " + e.Message.ToString());
                     // After an outer failure the document reference is dropped, so the finally
                     // block does not close it.
                     doc = null;
@@ -1129,21 +1129,21 @@ namespace ObsaTra
             }
             return foundElement;
         }
-        private async Task UpdateStatus(ConversionTask ea, FileMainList fd, string status, string statusTask, bool OpenProgButton = false)
+        private async Task UpdateStatus(ConversionTask task, FileMainList file, string status, string statusTask, bool OpenProgButton = false)
         {
             // Invoke with an async lambda returns the Task it produced, which is awaited here;
             // since the body never yields, it all runs inside the Invoke call on the UI thread.
             await Dispatcher.Invoke(async () =>
             {
-                ea.Status = statusTask;
+                task.Status = statusTask;
                 TaskView = CollectionViewSource.GetDefaultView(ConversionTasks);
                 TaskView.Refresh();
-                if (fd != null)
+                if (file != null)
                 {
                     // SourcePath must be unique in FileList, because SingleOrDefault throws when
                     // two entries share it; a file filtered out of FileList gets no per-file
                     // status.
-                    var statFile = FileList.SingleOrDefault(F => F.SourcePath == fd.SourcePath);
+                    var statFile = FileList.SingleOrDefault(F => F.SourcePath == file.SourcePath);
                     if (statFile != null)
                     {
                         statFile.Status = status;
@@ -1177,7 +1177,7 @@ namespace ObsaTra
         }
         #endregion
         #region TASKS
-        private void btnStartUrls_Click(object sender, RoutedEventArgs e)
+        private void btnStart_Click(object sender, RoutedEventArgs e)
         {
             if (ConversionTasks.Count.Equals(0))
             {
@@ -1196,10 +1196,10 @@ namespace ObsaTra
                 // Unregistered use keeps only the first three entries of FileList and puts all of
                 // them into the first task's SourceFiles; FileCount of that task is set to 3.
                 FileList = FileList.Take(3).ToList();
-                var ea = ConversionTasks[0];
-                ea.SourceFiles.Clear();
-                ea.SourceFiles.AddRange(FileList);
-                ea.FileCount = FileList.Count.ToString();
+                var task = ConversionTasks[0];
+                task.SourceFiles.Clear();
+                task.SourceFiles.AddRange(FileList);
+                task.FileCount = FileList.Count.ToString();
 
                 lstTasks.ItemsSource = ConversionTasks;
                 TaskView = CollectionViewSource.GetDefaultView(ConversionTasks);
@@ -1219,7 +1219,7 @@ namespace ObsaTra
             {
                 try
                 {
-                    await AccessTheSenderAsync(cts.Token, ConversionTasks);
+                    await ConvertAllTasksAsync(cts.Token, ConversionTasks);
                 }
 
                 catch (OperationCanceledException oce)
@@ -1237,50 +1237,49 @@ namespace ObsaTra
         /// <summary>
         /// Run the conversion of all tasks concurrently...
         /// </summary>
-        private async Task AccessTheSenderAsync(PauseOrCancelToken ct, List<ConversionTask> Extractors)
+        private async Task ConvertAllTasksAsync(PauseOrCancelToken ct, List<ConversionTask> tasks)
         {
             // All tasks run at the same time, each with its own Office application instance;
             // WhenAll finishes only after every task has ended, and an exception from any of them
             // is rethrown then.
-            await Task.WhenAll(Extractors.Select(ks => SendAndUpdateAsyncQueryUrls(ks, ct)).ToList());
+            await Task.WhenAll(tasks.Select(task => ConvertTaskAsync(task, ct)).ToList());
         }
         /// <summary>
         /// Convert the files of a single task, honouring pause and cancel requests...
         /// </summary>
-        private async Task SendAndUpdateAsyncQueryUrls(ConversionTask ks, PauseOrCancelToken ct)
+        private async Task ConvertTaskAsync(ConversionTask task, PauseOrCancelToken ct)
         {
             // StartConversion resolves only after its whole file loop has ended, so these checks
             // act between tasks, not between files.
-            string result = await StartConversion(ks, ct);
+            await StartConversion(task, ct);
             await ct.PauseIfRequested();
 
             //Stop all Task Operation if isCancelled flag is true, otherwise continue long running task operation 
             ct.CancelIfRequested();
         }
         #region CONVERT_ENGINE
-        private async Task<string> StartConversion(ConversionTask ea, PauseOrCancelToken ct)
+        private async Task<string> StartConversion(ConversionTask task, PauseOrCancelToken ct)
         {
             await Task.Run(async () =>
             {
                 // The engine is picked by substring of AppEngine; a task whose engine names none
                 // of the three converts nothing.
-                if (ea.AppEngine.Contains("Word"))
+                if (task.AppEngine.Contains("Word"))
                 {
-                    await WordFileConverter(ea, ct);
+                    await WordFileConverter(task, ct);
                 }
-                else if (ea.AppEngine.Contains("Excel"))
+                else if (task.AppEngine.Contains("Excel"))
                 {
-                    await ExcelFileConverter(ea, ct);
+                    await ExcelFileConverter(task, ct);
                 }
-                else if (ea.AppEngine.Contains("PowerPoint"))
+                else if (task.AppEngine.Contains("PowerPoint"))
                 {
-                    await PowerpointFileConverter(ea, ct);
+                    await PowerpointFileConverter(task, ct);
                 }
             });
 
             // The result is "Completed" on every path, whatever happened to the files.
-            string task = await Task.FromResult("Completed");
-            return task;
+            return "Completed";
         }
         #endregion
         #region OTHER_OPERATIONS
