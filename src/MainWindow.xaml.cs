@@ -492,13 +492,13 @@ namespace ObsaTra
         {
             // Toggles between the first two ribbon tabs; any other selected tab returns to the
             // first.
-            if (RibbonWinWFEE.SelectedIndex == 0)
+            if (mainRibbon.SelectedIndex == 0)
             {
-                RibbonWinWFEE.SelectedIndex = 1;
+                mainRibbon.SelectedIndex = 1;
             }
             else
             {
-                RibbonWinWFEE.SelectedIndex = 0;
+                mainRibbon.SelectedIndex = 0;
             }
         }
         private void AddTask_Executed(object sender, ExecutedRoutedEventArgs e)
