@@ -130,7 +130,7 @@ namespace ObsaTra
                 txtSuffix.Text = MainWindow.selectedTask.Suffix;
             }
         }
-        private void btnCancelImap_Click(object sender, RoutedEventArgs e)
+        private void btnCancel_Click(object sender, RoutedEventArgs e)
         {
             this.DialogResult = false;
         }
@@ -207,7 +207,7 @@ namespace ObsaTra
             });
 
         }
-        private void btnAddImap_Click(object sender, RoutedEventArgs e)
+        private void btnAddTask_Click(object sender, RoutedEventArgs e)
         {
             // An empty list offers the file picker; declining leaves the dialog open.
             if (FileList.Count == 0)
