@@ -505,14 +505,14 @@ namespace ObsaTra
                 FileList.Clear();
                 FileList.AddRange(FilesHolder);
             }
-            FileFilterDialog FileDetailPopUp = new FileFilterDialog
+            FileFilterDialog filterDialog = new FileFilterDialog
             {
                 Owner = this,
                 WindowStartupLocation = WindowStartupLocation.CenterOwner
             };
-            bool? Closed = FileDetailPopUp.ShowDialog();
+            bool? result = filterDialog.ShowDialog();
             // Cancelling the dialog keeps the current list.
-            if (Closed == false) return;
+            if (result == false) return;
 
             // If FileFilterApplied is false after the dialog, the full list comes back.
             if (!MainWindow.FileFilterApplied)

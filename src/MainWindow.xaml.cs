@@ -1652,8 +1652,8 @@ namespace ObsaTra
                 FileList.Clear();
                 FileList.AddRange(FilesHolder);
             }
-            Dialogs.FileFilterDialog files = new Dialogs.FileFilterDialog();
-            bool? result = files.ShowDialog();
+            Dialogs.FileFilterDialog filterDialog = new Dialogs.FileFilterDialog();
+            bool? result = filterDialog.ShowDialog();
             if (result == false) return;
             // FileFilterApplied is read again after the dialog closes; when it is false the full
             // list is shown and no filter runs.
