@@ -602,7 +602,7 @@ namespace ObsaTra
                 // The selection is copied first because removing items changes SelectedItems
                 // during enumeration. The Delete key removes without the confirmation that the
                 // menu asks for.
-                List<FileMainList> TempDeleteList = new List<FileMainList>(); ;
+                List<FileMainList> TempDeleteList = new List<FileMainList>();
                 foreach (object item in lstFileList.SelectedItems)
                 {
                     TempDeleteList.Add(item as FileMainList);
@@ -917,9 +917,8 @@ namespace ObsaTra
                 {
                     await GetAllFolder(dialog.FileName);
                 }
-                catch (OperationCanceledException ex)
+                catch (OperationCanceledException)
                 {
-                    ex.ToString();
                 }
             }
 

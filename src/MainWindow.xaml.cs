@@ -720,7 +720,7 @@ namespace ObsaTra
                             }
                             catch (Exception ex)
                             { 
-                                statusTask = "Failed : " + ex.Message.ToString();
+                                statusTask = "Failed : " + ex.Message;
                             }
                             // If Open succeeded but the save threw, the presentation is still
                             // open; it is closed here before the next file so presentations do not
@@ -733,7 +733,7 @@ namespace ObsaTra
                 }
                 catch (Exception e)
                 {
-                    await UpdateStatus(task, null, "", "Error: " + e.Message.ToString());
+                    await UpdateStatus(task, null, "", "Error: " + e.Message);
                 }
                 finally
                 {
@@ -807,7 +807,7 @@ namespace ObsaTra
                             }
                             catch (Exception ex)
                             {
-                                string er = ex.Message.ToString();
+                                string er = ex.Message;
                                 // The match is on message text, so it only fires when the message
                                 // contains this English phrase; a new Excel instance is then
                                 // created so the remaining files can still be tried.
@@ -830,7 +830,7 @@ namespace ObsaTra
                 catch (Exception e)
                 {
                     xlApp.DisplayAlerts = true;
-                    await UpdateStatus(task, null, "", "Error: " + e.Message.ToString());
+                    await UpdateStatus(task, null, "", "Error: " + e.Message);
                 }
                 finally
                 {
@@ -889,7 +889,7 @@ namespace ObsaTra
                             }
                             catch (Exception ex)
                             {
-                                string er = ex.Message.ToString();
+                                string er = ex.Message;
                                 if (er.Contains("The RPC server is unavailable"))
                                 { 
                                     // Same text match as the Excel converter; a fresh Word
@@ -909,7 +909,7 @@ namespace ObsaTra
                 }
                 catch (Exception e)
                 {
-                    await UpdateStatus(task, null, "", "Error: " + e.Message.ToString());
+                    await UpdateStatus(task, null, "", "Error: " + e.Message);
                     // After an outer failure the document reference is dropped, so the finally
                     // block does not close it.
                     doc = null;
@@ -1059,11 +1059,6 @@ namespace ObsaTra
 
         private void OptCustomPattern_Checked(object sender, RoutedEventArgs e)
         {
-            try
-            {
-                var rNAME = TxtRegExPatternCustom;
-            }
-            catch { }
         }
         #endregion
         #region FILE HANDLING
@@ -1222,9 +1217,8 @@ namespace ObsaTra
                     await ConvertAllTasksAsync(cts.Token, ConversionTasks);
                 }
 
-                catch (OperationCanceledException oce)
+                catch (OperationCanceledException)
                 {
-                    oce.ToString();
                 }
                 // EndProgress touches controls, so it is marshalled back to the UI thread once
                 // every task has ended or been cancelled.

@@ -39,7 +39,7 @@ namespace ObsaTra
             if (val.HasValue)
             {
                 // Only Visible maps back to true, so Hidden and Collapsed both give false.
-                return (val.Value == Visibility.Visible) ? true : false;
+                return val.Value == Visibility.Visible;
             }
             return DependencyProperty.UnsetValue;
         }
@@ -67,7 +67,7 @@ namespace ObsaTra
             {
                 // Only Collapsed maps back to true; Hidden gives false, so Hidden does not
                 // round-trip to the value that produced it.
-                return (val.Value == Visibility.Collapsed) ? true : false;
+                return val.Value == Visibility.Collapsed;
             }
             return DependencyProperty.UnsetValue;
         }
@@ -140,7 +140,7 @@ namespace ObsaTra
                 {
                     // This also covers a malformed server address, since the Uri is built inside
                     // the try. The caller sees the exception message.
-                    return new Response<object>(null , "Error : Please check your internet connection and try again." , e.Message.ToString());
+                    return new Response<object>(null , "Error : Please check your internet connection and try again." , e.Message);
                 }
             }
             // Reached only when the server answers with a non-success status code.
@@ -177,7 +177,7 @@ namespace ObsaTra
                 }
                 catch (Exception e)
                 {
-                    return new Response<object>(null , "Error : Please check your internet connection and try again." , e.Message.ToString());
+                    return new Response<object>(null , "Error : Please check your internet connection and try again." , e.Message);
                 }
             }
             return new Response<object>(null , "Error : Please check your internet connection and try again." , "Error");
@@ -213,7 +213,7 @@ namespace ObsaTra
                 }
                 catch (Exception e)
                 {
-                    return new Response<object>(null , "Error : Please check your internet connection and try again." , e.Message.ToString());
+                    return new Response<object>(null , "Error : Please check your internet connection and try again." , e.Message);
                 }
             }
             return new Response<object>(null , "Error : Please check your internet connection and try again." , "Error");
