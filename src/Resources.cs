@@ -359,11 +359,11 @@ namespace ObsaTra
             {
                 btnNo.Visibility = Visibility.Visible;
             }
-            RunExecuter(title , msg , command);
+            SetAlert(title , msg , command);
         }
 
         #region Methods
-        private void RunExecuter(string title , string msg , string command)
+        private void SetAlert(string title , string msg , string command)
         {
             lblAlert.Text = msg;
             this.Title = title;
@@ -532,7 +532,7 @@ namespace ObsaTra
 
         internal static int defFilterNumber1 = 0;
         internal static int defFilterNumber2 = 0;
-        internal static bool defFilterOepratorAnd = true;
+        internal static bool defFilterOperatorAnd = true;
         internal static string strValueNumber1 = "(";
         internal static string strValueNumber2 = "";
         internal static bool filterContent = false;
