@@ -320,12 +320,12 @@ namespace ObsaTra
             string TargetFile = "";
             string TargetPath = "";
 
-            string file_type_pdf = TargetFilter.ImgTarget;
+            string target_icon = TargetFilter.ImgTarget;
             string location = txtDestinationFolder.Text;
             foreach (FileMainList item in FileList)
             {
                 SourceFile = Path.GetFileName(item.SourcePath);
-                file_type = file_type_pdf;
+                file_type = target_icon;
                 // With prefix "a_", suffix "_v2", source "C:\Docs\report.docx" and target ".pdf",
                 // this gives "a_report_v2.pdf".
                 TargetFile = prefix_txt + Path.GetFileNameWithoutExtension(item.SourcePath) + suffix_txt + TargetFilter.FileFilterMain;
