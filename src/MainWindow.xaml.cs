@@ -669,7 +669,7 @@ namespace ObsaTra
                 try
                 {
                     object missing = System.Reflection.Missing.Value;
-                    foreach (var fileList in task.SourceFiles)
+                    foreach (var file in task.SourceFiles)
                     {
                         if (stopProcess) break;
                         // Pause is awaited before the cancel check, so a loop held by a pause
@@ -683,33 +683,33 @@ namespace ObsaTra
                         // Missing source files are skipped with no status change and without
                         // advancing ctr, so with 5 files of which one is missing the count tops
                         // out at "Converting...4 / 5".
-                        if ( File.Exists(fileList.SourcePath))
+                        if ( File.Exists(file.SourcePath))
                         {
                             statusTask = "Converting...";
                             // ctr is used and then incremented; for the second existing file of
                             // five this reads "Converting...2 / 5".
-                            await UpdateStatus(task, fileList, statusTask, statusTask + ctr++ + " / " + task.SourceFiles.Count);
+                            await UpdateStatus(task, file, statusTask, statusTask + ctr++ + " / " + task.SourceFiles.Count);
                             try
                             {
                                 // Opened not read-only, not as untitled and with no window.
-                                pptPresentation = pptApp.Presentations.Open(fileList.SourcePath, Microsoft.Office.Core.MsoTriState.msoFalse, Microsoft.Office.Core.MsoTriState.msoFalse, Microsoft.Office.Core.MsoTriState.msoFalse);
+                                pptPresentation = pptApp.Presentations.Open(file.SourcePath, Microsoft.Office.Core.MsoTriState.msoFalse, Microsoft.Office.Core.MsoTriState.msoFalse, Microsoft.Office.Core.MsoTriState.msoFalse);
                                 // The target extension picks the export path and the match is
                                 // case-sensitive, so only a lowercase ".pdf" or ".xps" goes
                                 // through ExportAsFixedFormat; every other target uses
                                 // SaveAsFormat.
-                                if (fileList.TargetPath.EndsWith(".pdf"))
+                                if (file.TargetPath.EndsWith(".pdf"))
                                 {
-                                    pptPresentation.ExportAsFixedFormat(fileList.TargetPath, PowerPoint.PpFixedFormatType.ppFixedFormatTypePDF);
+                                    pptPresentation.ExportAsFixedFormat(file.TargetPath, PowerPoint.PpFixedFormatType.ppFixedFormatTypePDF);
                                 }
 
-                                else if (fileList.TargetPath.EndsWith(".xps"))
+                                else if (file.TargetPath.EndsWith(".xps"))
                                 {
-                                    pptPresentation.ExportAsFixedFormat(fileList.TargetPath, PowerPoint.PpFixedFormatType.ppFixedFormatTypeXPS);
+                                    pptPresentation.ExportAsFixedFormat(file.TargetPath, PowerPoint.PpFixedFormatType.ppFixedFormatTypeXPS);
                                 }
 
                                 else 
                                 { 
-                                    pptPresentation.SaveAs(fileList.TargetPath, (PowerPoint.PpSaveAsFileType)fileList.SaveAsFormat, Office.MsoTriState.msoTriStateMixed);
+                                    pptPresentation.SaveAs(file.TargetPath, (PowerPoint.PpSaveAsFileType)file.SaveAsFormat, Office.MsoTriState.msoTriStateMixed);
                                 }
                                 
                                 pptPresentation.Close();
@@ -727,7 +727,7 @@ namespace ObsaTra
                             // pile up in the one PowerPoint instance.
                             if (pptPresentation != null) { pptPresentation.Close(); pptPresentation = null; }
 
-                            await UpdateStatus(task, fileList, statusTask, "Task Completed.");
+                            await UpdateStatus(task, file, statusTask, "Task Completed.");
                         }
                     }
                 }
