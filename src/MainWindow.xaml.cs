@@ -979,8 +979,6 @@ namespace ObsaTra
         }
         private void LoadSettings(bool reset)
         {
-            string s = Properties.Settings.Default.ExtractCommand;
-
             // A reset restores these settings to their defaults; SkipEmailTerms is not among them.
             if (reset)
             {
