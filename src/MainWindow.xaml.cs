@@ -668,7 +668,6 @@ namespace ObsaTra
                 int ctr = 1;
                 try
                 {
-                    object missing = System.Reflection.Missing.Value;
                     foreach (var file in task.SourceFiles)
                     {
                         if (stopProcess) break;
