@@ -140,7 +140,7 @@ namespace ObsaTra
                 {
                     // This also covers a malformed server address, since the Uri is built inside
                     // the try. The caller sees the exception message.
-                    return new Response<object>(null , "Error : Please check your internet connection and try again." , e.Message);
+                    return new Response<object>(null , "Error : Please check your internet connection and try again." , e.Message.ToString());
                 }
             }
             // Reached only when the server answers with a non-success status code.
@@ -177,7 +177,7 @@ namespace ObsaTra
                 }
                 catch (Exception e)
                 {
-                    return new Response<object>(null , "Error : Please check your internet connection and try again." , e.Message);
+                    return new Response<object>(null , "Error : Please check your internet connection and try again." , e.Message.ToString());
                 }
             }
             return new Response<object>(null , "Error : Please check your internet connection and try again." , "Error");
@@ -213,7 +213,7 @@ namespace ObsaTra
                 }
                 catch (Exception e)
                 {
-                    return new Response<object>(null , "Error : Please check your internet connection and try again." , e.Message);
+                    return new Response<object>(null , "Error : Please check your internet connection and try again." , e.Message.ToString());
                 }
             }
             return new Response<object>(null , "Error : Please check your internet connection and try again." , "Error");
