@@ -1188,10 +1188,10 @@ namespace ObsaTra
                 // Unregistered use keeps only the first three entries of FileList and puts all of
                 // them into the first task's SourceFiles; FileCount of that task is set to 3.
                 FileList = FileList.Take(3).ToList();
-                var task = ConversionTasks[0];
-                task.SourceFiles.Clear();
-                task.SourceFiles.AddRange(FileList);
-                task.FileCount = FileList.Count.ToString();
+                var ea = ConversionTasks[0];
+                ea.SourceFiles.Clear();
+                ea.SourceFiles.AddRange(FileList);
+                ea.FileCount = FileList.Count.ToString();
 
                 lstTasks.ItemsSource = ConversionTasks;
                 TaskView = CollectionViewSource.GetDefaultView(ConversionTasks);
